@@ -22,9 +22,7 @@ public class SliderBoard : MonoBehaviour
         // The board can't move more than 0.25 units from where it started.
         if (Vector3.Distance(startPosition, transform.position + projected) < 0.25f)
         {
-            // projected is already in world space, but TransformDirection rotates it again before
-            // translating.
-            transform.Translate(transform.TransformDirection(projected) * UserHandler.instance.sensitivity);
+            transform.Translate(projected * UserHandler.instance.sensitivity, Space.World);
         }
     }
 }

@@ -75,6 +75,11 @@ public class UserHandler : MonoBehaviour {
 
     void Start () {
         setUp = true;
+        // An older version saved each level on its own; that save is moved over once.
+        if (!PlayerPrefs.HasKey("settings")) {
+            LoadOldLevelHighScore();
+        }
+        LoadLevelHighScoreLocal();
     }
 
     void LoadAllSettings()
@@ -158,7 +163,7 @@ public class UserHandler : MonoBehaviour {
 				levelHighScores[index] = (int)Char.GetNumericValue(data[index]);
 			}
 			if (ScrollViewLevel.instance != null) {
-				ScrollViewLevel.instance.UpdateLevelStars (index);
+				ScrollViewLevel.instance.UpdateLevelStars (index + 1);
 			}
             // The check on firstNullScore keeps only the first zero-star level.
             if (levelHighScores[index] == 0 && firstNullScore <= 0) {
