@@ -1,5 +1,6 @@
-// Stand-in for Unity's UI: UnityEngine.Events, UnityEngine.UI, UnityEngine.EventSystems and
-// TextMeshPro's TMPro, with only the members that the scripts and the example host call.
+// Stand-in for Unity's UI (UnityEngine.Events, UnityEngine.UI, UnityEngine.EventSystems and
+// TextMeshPro's TMPro) and its scene loading (UnityEngine.SceneManagement), with only the members
+// that the scripts and the example host call.
 using System;
 using System.Collections.Generic;
 
@@ -134,5 +135,19 @@ namespace TMPro
     {
         public string text = "";
         public Material fontSharedMaterial;
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneManager
+    {
+        public static int sceneCountInBuildSettings => Engine.scenes.Count;
+
+        /// <summary>Takes effect at the start of the next frame.</summary>
+        public static void LoadScene(string sceneName)
+        {
+            Engine.pending = sceneName;
+        }
     }
 }
