@@ -44,18 +44,18 @@ namespace UnityEngine.UI
         public UnityEvent onClick = new UnityEvent();
     }
 
-    /// <summary>onValueChanged fires when the value changes.</summary>
-    public class Slider : Behaviour
+    /// <summary>A control whose onValueChanged fires when its value changes.</summary>
+    public class ValueControl<T> : Behaviour
     {
-        float current;
-        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
+        T current;
+        public UnityEvent<T> onValueChanged = new UnityEvent<T>();
 
-        public float value
+        protected T Value
         {
             get => current;
             set
             {
-                if (current == value)
+                if (EqualityComparer<T>.Default.Equals(current, value))
                     return;
                 current = value;
                 onValueChanged.Invoke(value);
@@ -63,23 +63,14 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>onValueChanged fires when isOn changes.</summary>
-    public class Toggle : Behaviour
+    public class Slider : ValueControl<float>
     {
-        bool on;
-        public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
+        public float value { get => Value; set => Value = value; }
+    }
 
-        public bool isOn
-        {
-            get => on;
-            set
-            {
-                if (on == value)
-                    return;
-                on = value;
-                onValueChanged.Invoke(value);
-            }
-        }
+    public class Toggle : ValueControl<bool>
+    {
+        public bool isOn { get => Value; set => Value = value; }
     }
 
     public class ScrollRect : Behaviour
