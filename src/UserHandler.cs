@@ -170,9 +170,14 @@ public class UserHandler : MonoBehaviour {
                 firstNullScore = index + 1;
             }
 		}
-		//reset rest of scores 
+		//reset rest of scores, unless merging, where the stored ones are the higher
 		for (int i = data.Length; i < levelHighScores.Length; i++) {
-			levelHighScores [i] = 0;
+			if (!compare) {
+				levelHighScores [i] = 0;
+			}
+			if (levelHighScores[i] == 0 && firstNullScore <= 0) {
+				firstNullScore = i + 1;
+			}
 		}
 		//update stars
         UpdateTotalStars();

@@ -283,16 +283,16 @@ public class GameTests
     [Fact]
     public void SigningInMergesTheServerScoresAndSendsNewBests()
     {
-        Start();
+        Start("settings\t0000000003");
         Run("tap 100 100 2", "goal");
         Assert.Null(Server("highscores"));
-        FirebaseDatabase.DefaultInstance.RootReference.Child("users/local-user/highscores").SetValueAsync("0200000000");
+        FirebaseDatabase.DefaultInstance.RootReference.Child("users/local-user/highscores").SetValueAsync("02");
         Run("click menu", "click signin", "click menu");
         Assert.EndsWith("signed in", Shown("time"));
-        Assert.Equal("1200000000", PlayerPrefs.GetString("settings"));
-        Assert.Equal("1200000000", Server("highscores"));
+        Assert.Equal("1200000003", PlayerPrefs.GetString("settings"));
+        Assert.Equal("1200000003", Server("highscores"));
         Assert.StartsWith("levels 1:1 2:2 3:0", Shown("levels"));
         Run("tap 100 100 2", "hit rotator", "hit rotator", "hit spin", "goal");
-        Assert.Equal("2200000000", Server("highscores"));
+        Assert.Equal("2200000003", Server("highscores"));
     }
 }
