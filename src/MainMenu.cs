@@ -17,7 +17,7 @@ public class MainMenu : MonoBehaviour
     public RectTransform rectMenu;
     public ScrollRect scrollRect;
     public CanvasGroup groupMainMenu;
-    private float refVelWidth, refVelAlpah;
+    private float refVelWidth, refVelAlpha;
     private float alphaTarget = 1;
     private readonly int targetMaxWidth = 1450;
     public bool open;
@@ -64,7 +64,7 @@ public class MainMenu : MonoBehaviour
         }
         if (blendAlpha && open)
         {
-            groupMainMenu.alpha = Mathf.SmoothDamp(groupMainMenu.alpha, alphaTarget, ref refVelAlpah, TIME, 10000f, Time.unscaledDeltaTime);
+            groupMainMenu.alpha = Mathf.SmoothDamp(groupMainMenu.alpha, alphaTarget, ref refVelAlpha, TIME, 10000f, Time.unscaledDeltaTime);
             // Stops the fade within 0.1 of the target. Alpha is never snapped to exactly 1.
             if(alphaTarget - groupMainMenu.alpha < 0.1f)
             {
