@@ -18,7 +18,7 @@ public class RotatorBoard : MonoBehaviour
     
     public void Rotate(Vector2 startPos, Vector2 endPos)
     {
-        Vector2 boardScreenPos = (Vector2)Camera.main.WorldToScreenPoint(transform.position);
+        Vector2 boardScreenPos = Camera.main.WorldToScreenPoint(transform.position);
         // The angle swept around the board's screen position between the two touches, scaled by
         // sensitivity.
         float angle = Vector2.SignedAngle(endPos - boardScreenPos, startPos - boardScreenPos) * UserHandler.instance.sensitivity;
