@@ -109,25 +109,25 @@ public class UserHandler : MonoBehaviour {
         chosenBall = PlayerPrefs.GetInt("ChosenBall", 0);
 
         /* Set the background color */
-        Color a = sliderTexture.GetPixelBilinear(backgroundColor, .5f);
+        Color color = sliderTexture.GetPixelBilinear(backgroundColor, .5f);
 
         // Brightness is subtracted, so a negative value lightens the colour: with the default
         // -.35, a red of 0.5 becomes 0.85.
-        a.r -= backgroundBrightness;
-        a.g -= backgroundBrightness;
-        a.b -= backgroundBrightness;
+        color.r -= backgroundBrightness;
+        color.g -= backgroundBrightness;
+        color.b -= backgroundBrightness;
 
         // Each channel is clamped to 0..1, since the subtraction can leave that range.
-        a.r = Mathf.Clamp01(a.r);
-        a.g = Mathf.Clamp01(a.g);
-        a.b = Mathf.Clamp01(a.b);
-        a.a = 1.0f;
+        color.r = Mathf.Clamp01(color.r);
+        color.g = Mathf.Clamp01(color.g);
+        color.b = Mathf.Clamp01(color.b);
+        color.a = 1.0f;
 
-        gameBackgroundMaterial.color = a;
+        gameBackgroundMaterial.color = color;
 
-        a.r = 1f - a.r;
-        a.g = 1f - a.g;
-        a.b = 1f - a.b;
+        color.r = 1f - color.r;
+        color.g = 1f - color.g;
+        color.b = 1f - color.b;
     }
 
     public void SaveOwnedBalls()
