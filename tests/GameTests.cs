@@ -5,7 +5,7 @@ using Firebase.Database;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jobs of the game, played through the example host as the player plays them.</summary>
+/// <summary>The game as the player plays it, through the example host.</summary>
 public class GameTests
 {
     // Starts the game on a phone whose saved prefs are these "key\tvalue" lines; returns the file.
